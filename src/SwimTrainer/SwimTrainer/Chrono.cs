@@ -151,7 +151,9 @@ namespace SwimTrainer
         {
             lock (_Sync)
             {
-                _Elapsed += _Interval;
+                // the first tick after a resume ends the second that Pause already counted in part
+                _Elapsed += _Interval - _PauseDelta;
+                _PauseDelta = TimeSpan.Zero;
                 _Reference = DateTime.Now;
                 _State = ChronoState.Running;
                 OnIntervalElapsed();
