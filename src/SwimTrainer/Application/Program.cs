@@ -143,18 +143,7 @@ namespace SwimTrainer
             _TimeSpanFormatter = new TimeSpanFormatter();
             _CriticalData = ExtendedWeakReference.RecoverOrCreate(typeof(SwimTimingCollection), 0, ExtendedWeakReference.c_SurvivePowerdown);
             _CriticalData.Priority = (int)ExtendedWeakReference.PriorityLevel.Important;
-            SwimTimingCollection sc = _CriticalData.Target as SwimTimingCollection;
             _SwimTimings = new SwimTimingCollection();
-
-            if (sc != null)
-            {
-                foreach (SwimTiming s in sc)
-                {
-                    SwimTiming newti = new SwimTiming(s);
-                    AddNewTime(newti);
-                }
-            }
-            _CriticalData.Target = _SwimTimings;
 
 
             
@@ -232,6 +221,17 @@ namespace SwimTrainer
             _ClockText = CreateText("", HorizontalAlignment.Center, VerticalAlignment.Center);
             headerborder2.Child = _ClockText;
 
+
+            SwimTimingCollection sc = _CriticalData.Target as SwimTimingCollection;
+            if (sc != null)
+            {
+                foreach (SwimTiming s in sc)
+                {
+                    SwimTiming newti = new SwimTiming(s);
+                    AddNewTime(newti);
+                }
+            }
+            _CriticalData.Target = _SwimTimings;
 
             // once resolution is determined, select the first item:
             _StatisticsListBox.SelectedIndex = 0;
@@ -354,6 +354,7 @@ namespace SwimTrainer
         private void AddNewTime(SwimTiming st)
         {
             _SwimTimings.Add(st);
+            _CriticalData.Target = _SwimTimings;
             var swimtiminglistBoxItem = CreateUpperItem(_UnselectedItemBrush, st.Number.ToString(), st.ToString(), _HistoryListBox.Width, 0, HorizontalAlignment.Left);
             _HistoryListBox.Items.Insert(0, swimtiminglistBoxItem);
             ScrollViewer scrollViewer = _HistoryListBox.Items[0].Parent.Parent as ScrollViewer;
