@@ -122,7 +122,8 @@ namespace Microsoft.SPOT
 
         private readonly string _File;
         private object _Target;
-        private int _Priority;
+
+        public int Priority;
 
         private ExtendedWeakReference(string File)
         {
@@ -144,22 +145,13 @@ namespace Microsoft.SPOT
             return reference;
         }
 
-        public int Priority
-        {
-            get { return _Priority; }
-            set { _Priority = value; }
-        }
-
         public object Target
         {
             get { return _Target; }
             set
             {
                 _Target = value;
-                if (value == null)
-                    File.Delete(_File);
-                else
-                    File.WriteAllBytes(_File, Reflection.Serialize(value, value.GetType()));
+                File.WriteAllBytes(_File, Reflection.Serialize(value, value.GetType()));
             }
         }
     }

@@ -43,9 +43,9 @@ namespace Microsoft.SPOT.Presentation
         private static bool _Changed = true;
         private readonly ArrayList _Handlers = new ArrayList();
         private UIElement _Parent;
-        private int _Width;
-        private int _Height;
 
+        public int Width;
+        public int Height;
         public HorizontalAlignment HorizontalAlignment;
         public VerticalAlignment VerticalAlignment;
         public Visibility Visibility;
@@ -56,22 +56,10 @@ namespace Microsoft.SPOT.Presentation
             internal set { _Parent = value; }
         }
 
-        public int Width
-        {
-            get { return _Width; }
-            set { _Width = value; }
-        }
-
-        public int Height
-        {
-            get { return _Height; }
-            set { _Height = value; }
-        }
-
         // With no layout, an element is as large as it is set to be.
         public int ActualHeight
         {
-            get { return _Height; }
+            get { return Height; }
         }
 
         public void Measure(int AvailableWidth, int AvailableHeight)
@@ -80,8 +68,8 @@ namespace Microsoft.SPOT.Presentation
 
         public void GetDesiredSize(out int Width, out int Height)
         {
-            Width = _Width;
-            Height = _Height;
+            Width = this.Width;
+            Height = this.Height;
         }
 
         public void SetMargin(int Left, int Top, int Right, int Bottom)
