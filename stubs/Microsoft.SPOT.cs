@@ -48,12 +48,25 @@ namespace Microsoft.SPOT
     {
     }
 
-    // On the board a thread that runs past the timeout gets a ConstraintException;
-    // what the stand-in does in its place (a write to a file) does not hang, so it keeps no watch.
+    // On the board a thread that runs past the timeout gets a ConstraintException, until Install(-1, ...) lifts it;
+    // the stand-in throws it when the dispatcher's thread goes on to its next work after the timeout.
     public static class ExecutionConstraint
     {
+        [ThreadStatic]
+        private static DateTime? _Deadline;
+
         public static void Install(int Timeout, int Priority)
         {
+            _Deadline = Timeout == -1 ? (DateTime?)null : DateTime.UtcNow.AddMilliseconds(Timeout);
+        }
+
+        internal static void Check()
+        {
+            if (_Deadline.HasValue && DateTime.UtcNow > _Deadline.Value)
+            {
+                _Deadline = null;
+                throw new ConstraintException();
+            }
         }
     }
 
@@ -213,6 +226,7 @@ namespace Microsoft.SPOT
                     else
                         return;
                 }
+                ExecutionConstraint.Check();
                 if (work != null)
                     ((Delegate)work[0]).DynamicInvoke((object[])work[1]);
                 else

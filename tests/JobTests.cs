@@ -87,7 +87,10 @@ namespace SwimTrainer.Tests
             string folder = Board.NewFolder();
             Board board = new Board(folder, Path.Combine(folder, "COM1"));
             board.Press(Board.PlayPause, Board.Stop, Board.KeypadClear);
-            board.End();
+            // the upload's two-second constraint ends with it
+            Thread.Sleep(2100);
+            board.Press(Board.Joy5Down);
+            Assert.Contains("\n> Average\n", Board.Last(board.End()));
             Assert.Contains("SwimTrainer.SwimTiming", File.ReadAllText(Path.Combine(folder, "COM1")));
 
             board = new Board(folder, folder);

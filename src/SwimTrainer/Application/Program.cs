@@ -447,12 +447,19 @@ namespace SwimTrainer
         {
 
             ExecutionConstraint.Install(2000, 1);
-            SerialPort.Configuration conf = new SerialPort.Configuration(SerialPort.Serial.COM1, SerialPort.BaudRate.Baud19200, false);
-            SerialPort sp = new SerialPort(conf);
-            byte[] buffer;
-            buffer = Reflection.Serialize(_SwimTimings, typeof(SwimTimingCollection));
-            sp.Write(buffer, 0, buffer.Length);
-            sp.Dispose();
+            try
+            {
+                SerialPort.Configuration conf = new SerialPort.Configuration(SerialPort.Serial.COM1, SerialPort.BaudRate.Baud19200, false);
+                SerialPort sp = new SerialPort(conf);
+                byte[] buffer;
+                buffer = Reflection.Serialize(_SwimTimings, typeof(SwimTimingCollection));
+                sp.Write(buffer, 0, buffer.Length);
+                sp.Dispose();
+            }
+            finally
+            {
+                ExecutionConstraint.Install(-1, 1);
+            }
         }
 
         private void PlayPause_OnInterrupt(Cpu.Pin port, bool state, TimeSpan time)
