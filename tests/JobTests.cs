@@ -32,12 +32,14 @@ namespace SwimTrainer.Tests
             board.Press(Board.PlayPause);
             Thread.Sleep(1500);
             board.Press(Board.PlayPause, Board.PlayPause, Board.Stop);
+            // a swim stopped while paused
+            board.Press(Board.PlayPause, Board.PlayPause, Board.Stop);
             string[] screens = board.End();
             string output = string.Join("", screens);
             Assert.Contains("---\n00:00\n", output);
             Assert.Contains("---\n00:01\n", output);
             Assert.Matches(new Regex("---\n00:01:[0-9]{2}\n"), output);
-            Assert.Matches(new Regex(@"^  1 \[image\] [0-9]{2}:[0-9]{2}    00:01:[0-9]{2}   \(\+00:01:[0-9]{2}\)\n---\n"), Board.Last(screens));
+            Assert.Matches(new Regex(@"^  2 \[image\] .*\n  1 \[image\] [0-9]{2}:[0-9]{2}    00:01:[0-9]{2}   \(\+00:01:[0-9]{2}\)\n---\n"), Board.Last(screens));
         }
 
         [Fact]

@@ -123,6 +123,7 @@ namespace SwimTrainer
                 {
                     _PauseDelta = TimeSpan.Zero;
                     _State = ChronoState.Stopped;
+                    OnIntervalElapsed();
                     return;
                 }
 
