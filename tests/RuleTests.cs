@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Xunit;
 
@@ -21,6 +22,18 @@ namespace SwimTrainer.Tests
             Thread.Sleep(500);
             chrono.Stop();
             Assert.InRange(chrono.Elapsed.TotalSeconds, 1.35, 1.9);
+        }
+
+        [Fact]
+        public void ChronoReportsEachChangeWithItsOwnState()
+        {
+            Chrono chrono = new Chrono();
+            List<ChronoEventArgs> reports = new List<ChronoEventArgs>();
+            chrono.IntervalElapsed += delegate(object sender, ChronoEventArgs e) { reports.Add(e); };
+            chrono.Start();
+            chrono.Stop();
+            Assert.Equal(ChronoState.Started, reports[0].State);
+            Assert.Equal(ChronoState.Stopped, reports[1].State);
         }
 
         [Fact]

@@ -20,7 +20,7 @@ namespace SwimTrainer
         // All interaction with the graphical elements, namely ListBoxes must be done in the dispatcher thread.
         // This means some events object data should be bound to a delegate and passed to the dispatcher.
         private ChronoDelegate _ChronoDel;
-        // reused with every invocation.
+        // a new one with every invocation: the dispatcher reads it later.
         private object[] _DelArgs;
         private TimeSpanFormatter _TimeSpanFormatter;
 
@@ -367,6 +367,7 @@ namespace SwimTrainer
 
         private void Chrono_IntervalElapsed(object sender, ChronoEventArgs e)
         {
+            _DelArgs = new object[2];
             _DelArgs[0] = sender;
             _DelArgs[1] = e;
             Dispatcher.BeginInvoke(_ChronoDel, _DelArgs);

@@ -169,6 +169,8 @@ namespace SwimTrainer
             Debug.Print("OnIntervalElapsed");
             if (_IntervalElapsed != null)
             {
+                // a new one each time: the listener may read it later, on another thread
+                _EventArgs = new ChronoEventArgs();
                 _EventArgs.Elapsed = _Elapsed;
                 _EventArgs.State = _State;
                 
