@@ -459,7 +459,7 @@ namespace SwimTrainer
             }
             finally
             {
-                ExecutionConstraint.Install(-1, 1);
+                ExecutionConstraint.Install(System.Threading.Timeout.Infinite, 1);
             }
         }
 

@@ -47,7 +47,7 @@ namespace SwimTrainer
 
         public Chrono()
         {
-            _Timer = new ExtendedTimer(new TimerCallback(Timer_Elapsed), null, -1, -1);
+            _Timer = new ExtendedTimer(new TimerCallback(Timer_Elapsed), null, Timeout.Infinite, Timeout.Infinite);
             _Elapsed = TimeSpan.Zero;
             _State   = ChronoState.Stopped;
             _EventArgs = new ChronoEventArgs();
@@ -90,7 +90,7 @@ namespace SwimTrainer
             lock (_Sync)
             {
                 DateTime d = DateTime.Now;
-                _Timer.Change(-1, -1);
+                _Timer.Change(Timeout.Infinite, Timeout.Infinite);
 
                 Debug.Print("Chrono Pause");
 
@@ -111,7 +111,7 @@ namespace SwimTrainer
             lock (_Sync)
             {
                 DateTime d = DateTime.Now;
-                _Timer.Change(-1, -1);
+                _Timer.Change(Timeout.Infinite, Timeout.Infinite);
 
                 Debug.Print("Chrono Stop");
 
