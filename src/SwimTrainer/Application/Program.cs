@@ -227,8 +227,7 @@ namespace SwimTrainer
             {
                 foreach (SwimTiming s in sc)
                 {
-                    SwimTiming newti = new SwimTiming(s);
-                    AddNewTime(newti);
+                    AddNewTime(new SwimTiming(s));
                 }
             }
             _CriticalData.Target = _SwimTimings;
@@ -452,8 +451,7 @@ namespace SwimTrainer
             {
                 SerialPort.Configuration conf = new SerialPort.Configuration(SerialPort.Serial.COM1, SerialPort.BaudRate.Baud19200, false);
                 SerialPort sp = new SerialPort(conf);
-                byte[] buffer;
-                buffer = Reflection.Serialize(_SwimTimings, typeof(SwimTimingCollection));
+                byte[] buffer = Reflection.Serialize(_SwimTimings, typeof(SwimTimingCollection));
                 sp.Write(buffer, 0, buffer.Length);
                 sp.Dispose();
             }
