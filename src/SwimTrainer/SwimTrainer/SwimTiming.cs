@@ -65,16 +65,16 @@ namespace SwimTrainer
         private string GetDifferenceFromPrevious()
         {
             SwimTiming Previous = List.Previous(this);
-            TimeSpan diffMilli;
+            TimeSpan previousElapsed;
             if (Previous == null)
-                diffMilli = TimeSpan.Zero; 
+                previousElapsed = TimeSpan.Zero; 
             else
-                diffMilli = Previous.Elapsed;
+                previousElapsed = Previous.Elapsed;
 
-            if (Elapsed >= diffMilli)
-                return "+" + _List.Formatter.GetFormattedTime(Elapsed - diffMilli ,true);
+            if (Elapsed >= previousElapsed)
+                return "+" + _List.Formatter.GetFormattedTime(Elapsed - previousElapsed ,true);
             else
-                return "-" + _List.Formatter.GetFormattedTime(diffMilli - Elapsed,true);
+                return "-" + _List.Formatter.GetFormattedTime(previousElapsed - Elapsed,true);
         
  
          }
