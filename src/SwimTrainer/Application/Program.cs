@@ -189,10 +189,10 @@ namespace SwimTrainer
             headerpanel.Height = SystemMetrics.ScreenHeight - _HistoryListBox.Height;
 
             headerborder.Child = headerpanel;
-            Border headerborder1 = new Border();
-            headerborder1.SetBorderThickness(1);
-            headerborder1.Background = _UnselectedItemBrush;
-            headerpanel.Children.Add(headerborder1);
+            Border statisticsBorder = new Border();
+            statisticsBorder.SetBorderThickness(1);
+            statisticsBorder.Background = _UnselectedItemBrush;
+            headerpanel.Children.Add(statisticsBorder);
 
             // statistics listbox
             _StatisticsListBox = new ListBox();
@@ -210,16 +210,16 @@ namespace SwimTrainer
             ScrollViewer scrollViewer = _StatisticsListBox.Items[0].Parent.Parent as ScrollViewer;
             scrollViewer.Background = _UnselectedItemBrush;
 
-            headerborder1.Child = _StatisticsListBox;
-            Border headerborder2 = new Border();
-            headerborder2.SetBorderThickness(0, 1, 2, 0);
-            headerborder2.Background = _UnselectedItemBrush;
+            statisticsBorder.Child = _StatisticsListBox;
+            Border clockBorder = new Border();
+            clockBorder.SetBorderThickness(0, 1, 2, 0);
+            clockBorder.Background = _UnselectedItemBrush;
 
             // the remaining width on the right is our clock
-            headerborder2.Width = SystemMetrics.ScreenWidth - GetListboxWidth(_StatisticsListBox);
-            headerpanel.Children.Add(headerborder2);
+            clockBorder.Width = SystemMetrics.ScreenWidth - GetListboxWidth(_StatisticsListBox);
+            headerpanel.Children.Add(clockBorder);
             _ClockText = CreateText("", HorizontalAlignment.Center, VerticalAlignment.Center);
-            headerborder2.Child = _ClockText;
+            clockBorder.Child = _ClockText;
 
 
             SwimTimingCollection sc = _CriticalData.Target as SwimTimingCollection;
@@ -292,26 +292,26 @@ namespace SwimTrainer
             return item;
         }
 
-        private ListBoxItem CreateUpperItem(Brush Background, string Content1, string Content2, int Width, int Height, HorizontalAlignment HAlign)
+        private ListBoxItem CreateUpperItem(Brush Background, string NumberContent, string TimingContent, int Width, int Height, HorizontalAlignment HAlign)
         {
             var item = new ListBoxItem();
             item.Background = Background;
             item.HorizontalAlignment = Microsoft.SPOT.Presentation.HorizontalAlignment.Left;
             item.SetMargin(10, 2, 10, 2);
             StackPanel panel = new StackPanel(Orientation.Horizontal);
-            Text text1 = CreateText(Content1, HorizontalAlignment.Right, VerticalAlignment.Bottom);
+            Text numberText = CreateText(NumberContent, HorizontalAlignment.Right, VerticalAlignment.Bottom);
             Border b = new Border();
             b.Background = Background;
             b.SetBorderThickness(0);
             b.HorizontalAlignment = HorizontalAlignment.Right;
             b.Width = 30;
-            b.Child = text1;
+            b.Child = numberText;
             panel.Children.Add(b);
             Microsoft.SPOT.Presentation.Controls.Image i = new Microsoft.SPOT.Presentation.Controls.Image(Resources.GetBitmap(Resources.BitmapResources.clock));
             panel.Children.Add(i);
-            Text text2 = CreateText(Content2, HAlign, VerticalAlignment.Bottom);
-            text2.Width = SystemMetrics.ScreenWidth - b.Width;
-            panel.Children.Add(text2);
+            Text timingText = CreateText(TimingContent, HAlign, VerticalAlignment.Bottom);
+            timingText.Width = SystemMetrics.ScreenWidth - b.Width;
+            panel.Children.Add(timingText);
             item.Child = panel;
             if (Width > 0) item.Width = Width;
             if (Height > 0) item.Height = Height;
