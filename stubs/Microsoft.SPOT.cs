@@ -48,7 +48,7 @@ namespace Microsoft.SPOT
     {
     }
 
-    // On the board a thread that runs past the timeout gets a ConstraintException, until Install(-1, ...) lifts it;
+    // On the board a thread that runs past the timeout gets a ConstraintException, until Install(Timeout.Infinite, ...) lifts it;
     // the stand-in throws it when the dispatcher's thread goes on to its next work after the timeout.
     public static class ExecutionConstraint
     {
@@ -57,7 +57,7 @@ namespace Microsoft.SPOT
 
         public static void Install(int Timeout, int Priority)
         {
-            _Deadline = Timeout == -1 ? (DateTime?)null : DateTime.UtcNow.AddMilliseconds(Timeout);
+            _Deadline = Timeout == System.Threading.Timeout.Infinite ? (DateTime?)null : DateTime.UtcNow.AddMilliseconds(Timeout);
         }
 
         internal static void Check()
