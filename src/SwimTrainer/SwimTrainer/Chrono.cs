@@ -119,15 +119,8 @@ namespace SwimTrainer
                     return;
 
                 // If paused the elapsed time has already been updated
-                if (_State == ChronoState.Paused)
-                {
-                    _PauseDelta = TimeSpan.Zero;
-                    _State = ChronoState.Stopped;
-                    OnIntervalElapsed();
-                    return;
-                }
-
-                _Elapsed += d - _Reference;
+                if (_State != ChronoState.Paused)
+                    _Elapsed += d - _Reference;
                 
                 _PauseDelta = TimeSpan.Zero;
                 _State   = ChronoState.Stopped;
