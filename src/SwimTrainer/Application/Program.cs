@@ -20,8 +20,6 @@ namespace SwimTrainer
         // All interaction with the graphical elements, namely ListBoxes must be done in the dispatcher thread.
         // This means some events object data should be bound to a delegate and passed to the dispatcher.
         private ChronoDelegate _ChronoDel;
-        // a new one with every invocation: the dispatcher reads it later.
-        private object[] _DelArgs;
         private TimeSpanFormatter _TimeSpanFormatter;
 
         
@@ -139,7 +137,6 @@ namespace SwimTrainer
             _InputProvider.PlayPausePort.OnInterrupt += new GPIOInterruptEventHandler(PlayPause_OnInterrupt);
             _InputProvider.StopPort.OnInterrupt += new GPIOInterruptEventHandler(Stop_OnInterrupt);
             _ChronoDel = Chrono_IntervalElapsed_Dispatched;
-            _DelArgs = new object[2];
             _TimeSpanFormatter = new TimeSpanFormatter();
             _CriticalData = ExtendedWeakReference.RecoverOrCreate(typeof(SwimTimingCollection), 0, ExtendedWeakReference.c_SurvivePowerdown);
             _CriticalData.Priority = (int)ExtendedWeakReference.PriorityLevel.Important;
@@ -366,10 +363,11 @@ namespace SwimTrainer
 
         private void Chrono_IntervalElapsed(object sender, ChronoEventArgs e)
         {
-            _DelArgs = new object[2];
-            _DelArgs[0] = sender;
-            _DelArgs[1] = e;
-            Dispatcher.BeginInvoke(_ChronoDel, _DelArgs);
+            // a new one with every invocation: the dispatcher reads it later.
+            object[] delArgs = new object[2];
+            delArgs[0] = sender;
+            delArgs[1] = e;
+            Dispatcher.BeginInvoke(_ChronoDel, delArgs);
         }
 
         private void Chrono_IntervalElapsed_Dispatched(object sender, ChronoEventArgs e)

@@ -39,7 +39,6 @@ namespace SwimTrainer
         private DateTime _Reference;
         private TimeSpan _Elapsed;
         private ChronoState _State;
-        private ChronoEventArgs _EventArgs;
         private TimeSpanFormatter _TimeSpanFormatter;
         #endregion
 
@@ -50,7 +49,6 @@ namespace SwimTrainer
             _Timer = new ExtendedTimer(new TimerCallback(Timer_Elapsed), null, Timeout.Infinite, Timeout.Infinite);
             _Elapsed = TimeSpan.Zero;
             _State   = ChronoState.Stopped;
-            _EventArgs = new ChronoEventArgs();
             _TimeSpanFormatter = new TimeSpanFormatter();
         }
 
@@ -163,11 +161,11 @@ namespace SwimTrainer
             if (_IntervalElapsed != null)
             {
                 // a new one each time: the listener may read it later, on another thread
-                _EventArgs = new ChronoEventArgs();
-                _EventArgs.Elapsed = _Elapsed;
-                _EventArgs.State = _State;
+                ChronoEventArgs eventArgs = new ChronoEventArgs();
+                eventArgs.Elapsed = _Elapsed;
+                eventArgs.State = _State;
                 
-                _IntervalElapsed(this, _EventArgs);
+                _IntervalElapsed(this, eventArgs);
 
                 Debug.Print(Dispatcher.CurrentDispatcher.CheckAccess().ToString());
              }
